@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using Caliburn.Micro;
+using Obrivel.Model;
+
+namespace Obrivel.FolleDashboard.Views
+{
+    /// <summary>
+    /// Interaction logic for NewFolleDiagnosticView.xaml
+    /// </summary>
+    public partial class NewFolleDiagnosticView : UserControl
+    {
+        /// <summary>
+        /// Buttons PrintReport and Cancel bind by name; their MouseEnter triggers start the
+        /// storyboards.
+        /// </summary>
+        public NewFolleDiagnosticView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Obrivel.Model.Device
+{
+    public enum DeviceCurrentMode
+    {
+        Nakatani,
+        Folle
+    }
+}

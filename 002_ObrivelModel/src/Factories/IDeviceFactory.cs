@@ -1,0 +1,9 @@
+using Obrivel.Model.Device;
+
+namespace Obrivel.Model.Factories
+{
+    public interface IDeviceFactory
+    {
+        IDevice GetCurrentDevice();
+    }
+}

@@ -1,0 +1,4 @@
+namespace Obrivel.Model
+{
+    public enum Gender { Male, Female }
+}
