@@ -62,7 +62,7 @@ namespace Obrivel.Model
         {
             // This is the text before the first '-'. For example "LIV1-L" gives "LIV", and a name
             // with no '-' is returned whole.
-            return BapName.Split('-')[0];
+            return BapName.Split('-')[0].TrimEnd("0123456789".ToCharArray());
         }
 
         public Meridian GetOwnerMeridian()
