@@ -1,8 +1,4 @@
 using Caliburn.Micro;
-using Obrivel.FolleDashboard.Common;
-using Obrivel.FolleDashboard.Dashboad.VM;
-using Obrivel.FolleDashboard.MYVentilationBoard.VM;
-using Obrivel.FolleDashboard.Power.VM;
 using Obrivel.Model;
 using Obrivel.Model.Services;
 using System;

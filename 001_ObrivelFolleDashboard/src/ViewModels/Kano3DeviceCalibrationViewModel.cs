@@ -89,7 +89,7 @@ namespace Obrivel.FolleDashboard.ViewModels
             CurrentStepDescription = ResourcesHelper.GetString("KanoCalibrationFirstStep");
 
             var calibrationView = (Kano3DeviceCalibrationView) GetView();
-            Observable.FromEventPattern(calibrationView.Next, "MouseLeftButtonDown")
+            Observable.FromEventPattern(calibrationView.Next, "Click")
                 .Take(1)
                 .Subscribe(_ => { }, OnDisconnectElectrodesForNakataniStep);
         }
@@ -205,7 +205,7 @@ namespace Obrivel.FolleDashboard.ViewModels
                 {
                     CurrentValue = valueFromDevice;
                 })
-                .TakeUntil(Observable.FromEventPattern(view.Next, "MouseLeftButtonDown")
+                .TakeUntil(Observable.FromEventPattern(view.Next, "Click")
                     .Take(1));
         }
 

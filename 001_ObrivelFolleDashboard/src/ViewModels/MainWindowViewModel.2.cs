@@ -7,13 +7,12 @@ using System.Windows;
 using System.Windows.Automation.Peers;
 using Caliburn.Micro;
 using Obrivel.Model;
-using Obrivel.Model.Entities;
 
 namespace Obrivel.FolleDashboard.ViewModels
 {
     [Export(typeof(IShell))]
     [PartCreationPolicy(CreationPolicy.Shared)]
-    public class MainWindowViewModel : Conductor<Screen>, IShell
+    public partial class MainWindowViewModel : Conductor<Screen>, IShell
     {
         [TraceWithNLog]
         public MainWindowViewModel()

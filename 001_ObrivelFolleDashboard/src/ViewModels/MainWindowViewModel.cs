@@ -10,11 +10,9 @@ namespace Obrivel.FolleDashboard.ViewModels
 	/// Shared MEF export, so every import of IShell gets this one conductor instance and its active
 	/// screen.
 	/// </summary>
-	[Export(typeof(IShell))]
-	[PartCreationPolicy(System.ComponentModel.Composition.CreationPolicy.Shared)]
-	public class MainWindowViewModel : Conductor<object>, IShell
+	public partial class MainWindowViewModel
 	{
-		[Log]
+		[TraceWithNLog]
 		protected override void OnActivate()
 		{
 			base.OnActivate();
@@ -23,29 +21,6 @@ namespace Obrivel.FolleDashboard.ViewModels
 			// activated as its first item.
 			ShowCustomScreen(Caliburn.Micro.IoC.Get<Kano3DeviceCalibrationViewModel>());
 		}
-
-
-
-		[Log]
-		public void ShowCustomScreen(object screen)
-		{
-			// Conductor<object> holds one active item; activating a new screen deactivates the
-			// previous one.
-			this.ActivateItem(screen);
-		}
-
-		[Log]
-		public void ShowWelcomeScreen()
-		{
-			ShowCustomScreen(Caliburn.Micro.IoC.Get<WelcomeViewModel>());
-		}
-
-		[Log]
-		public void ShowDeviceCalibrationScreen()
-		{
-			return;
-		}
-
 	}
 
 

@@ -97,9 +97,17 @@ namespace Obrivel.FolleDashboard.ViewModels
             }
         }
 
+        [ImportingConstructor]
+        public NewFolleDiagnosticViewModel(DeviceService deviceService)
+        {
+            _deviceService = deviceService;
+        }
+
         protected override void OnViewAttached(object view, object context)
         {
             base.OnViewAttached(view, context);
+            _device = _deviceService.GetCurrentDevice();
+            deviceCalibrationData = _deviceService.LoadDeviceCalibrationData();
             _Subscriptions = new List<IDisposable>();
             allfW2MeasurementValues = new List<double>();
             allfW1MeasurementValues = new List<double>();

@@ -1,0 +1,7 @@
+namespace Obrivel.Model
+{
+    public interface ILogService
+    {
+        void LogDebug(string message);
+    }
+}
