@@ -38,6 +38,7 @@ namespace Obrivel.Model
             }
 
             this.Measurements.Add(measurement);
+            AverageByNakataniValues = double.NaN;
         }
 
         public Measurement GetMeasurementByBapName(string bapName)
@@ -81,8 +82,8 @@ namespace Obrivel.Model
 
         public double GetAverageByNakataniValues()
         {
-            // Computed on the first call and reused after that. Throws InvalidOperationException
-            // if there are no measurements.
+            // Computed on the first call and reused until a measurement is added. Throws
+            // InvalidOperationException if there are no measurements.
             if (double.IsNaN(AverageByNakataniValues))
             {
                 AverageByNakataniValues = Measurements.Average(x => x.ValueInNakataniUnits);

@@ -42,6 +42,7 @@ namespace Obrivel.Model.Tests
             var diagnostic = new DiagnosticsService().Create();
             diagnostic.AddMeasurement(Measurement.CreateSimple("K1-L", 500, calibration));
             diagnostic.AddMeasurement(Measurement.CreateSimple("K1-R", 300, calibration));
+            Assert.Equal(51.5, diagnostic.GetAverageByNakataniValues());
             diagnostic.AddMeasurement(Measurement.CreateSimple("S1-L", 700, calibration));
 
             var k1L = diagnostic.GetMeasurementByBapName("K1-L");
