@@ -122,8 +122,8 @@ namespace Obrivel.FolleDashboard.ViewModels
                 kdObs.Where(x => x.EventArgs.Key == Key.Space).Subscribe(x =>
                 {
                     // Space drops any running reading before starting a new one. F1 and F2 file
-                    // the current result first and then start the next reading without disposing
-                    // the old subscriptions.
+                    // the current result first and then start the next reading, which drops the
+                    // running one too.
                     DisposeObservables();
                     GetMeasurement();
                 }),
@@ -144,6 +144,8 @@ namespace Obrivel.FolleDashboard.ViewModels
         protected override void OnDeactivate(bool close)
         {
             DisposeObservables();
+            // The key subscriptions are made again when the view is attached on the next showing.
+            _Subscriptions?.ForEach(s => s.Dispose());
             base.OnDeactivate(close);
         }
 
@@ -151,8 +153,8 @@ namespace Obrivel.FolleDashboard.ViewModels
         {
             var view = (NewFolleDiagnosticView)GetView(null);
             // MaxValue is a double and ArrowFallValue is a sample from the last reading. Pressing
-            // F1 before any reading has run leaves ArrowFallValue null, and this line fails at
-            // runtime.
+            // F1 before any reading has run leaves ArrowFallValue null, and nothing is filed.
+            if (ArrowFallValue == null) return;
             view.F1SeriesStackPanel.Children.Add(new MeasurementValueAndArrowFallControl
             {
                 Value = Math.Truncate((double)MaxValue),
@@ -166,6 +168,7 @@ namespace Obrivel.FolleDashboard.ViewModels
         public void WriteCurrentMeasurementToSecondReportSeries()
         {
             var view = (NewFolleDiagnosticView)GetView(null);
+            if (ArrowFallValue == null) return;
             view.F2SeriesStackPanel.Children.Add(new MeasurementValueAndArrowFallControl
             {
                 Value = Math.Truncate((double)MaxValue),
@@ -216,9 +219,13 @@ namespace Obrivel.FolleDashboard.ViewModels
             }
             report.RegData(table);
             report.ShowWithWpf();
-            // After printing, only the current reading and the panels are cleared. The four series
-            // lists stay, so the next report includes these rows again, unlike Cancel.
+            // After printing, the current reading, the panels and the four series lists are
+            // cleared, so the next report starts with new rows.
             MaxValue = 0;
+            allfW1MeasurementValues = new List<double>();
+            allfW2MeasurementValues = new List<double>();
+            allfW1MeasurementArrowFalls = new List<double>();
+            allfW2MeasurementArrowFalls = new List<double>();
             MeasurementValues = new ObservableCollection<dynamic>();
             MeasurementArrowFalls = new ObservableCollection<dynamic>();
             var view = (NewFolleDiagnosticView)GetView(null);
@@ -233,6 +240,7 @@ namespace Obrivel.FolleDashboard.ViewModels
 
         public void GetMeasurement()
         {
+            DisposeObservables();
             MaxValue = 0;
             MeasurementValues = new ObservableCollection<dynamic>();
             MeasurementArrowFalls = new ObservableCollection<dynamic>();
@@ -292,12 +300,12 @@ namespace Obrivel.FolleDashboard.ViewModels
                     }
                     catch (Exception)
                     {
-                        // The sample is created with an int value, unlike the double samples
-                        // elsewhere. Readers reach it through dynamic and must accept either type.
+                        // The sample holds a double like the others, as readers reach it through
+                        // dynamic and Math.Truncate is ambiguous for an int.
                         MeasurementValues = new ObservableCollection<dynamic>();
                         MeasurementArrowFalls = new ObservableCollection<dynamic>();
                         MaxValue = 0;
-                        ArrowFallValue = new MeasurementSample<int, TimeSpan>(0, TimeSpan.FromSeconds(0));
+                        ArrowFallValue = new MeasurementSample<double, TimeSpan>(0, TimeSpan.FromSeconds(0));
                     }
                 });
         }
