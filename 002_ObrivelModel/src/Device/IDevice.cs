@@ -4,7 +4,7 @@ namespace Obrivel.Model.Device
 {
     public interface IDevice
     {
-        System.IObservable<double> GetMeasurements(int msBeetweenMeasurements);
+        IObservable<double> GetMeasurements(int msBetweenMeasurements);
 
         void TurnNakataniModeOn();
         void TurnFolleModeOn();

@@ -36,13 +36,13 @@ namespace Obrivel.Model.Device
             return measure;
         }
 
-        public IObservable<double> GetMeasurements(int msBeetweenMeasurements)
+        public IObservable<double> GetMeasurements(int msBetweenMeasurements)
         {
             // This is an endless sequence with a constant state. Each tick does a blocking native
             // ADC read, the first value comes after one interval, and it stops only when the
             // subscriber disposes.
             return Observable
-              .Generate(0, x => true, x => x, x => GetMeasurementFromDevice(), x => TimeSpan.FromMilliseconds(msBeetweenMeasurements));
+              .Generate(0, x => true, x => x, x => GetMeasurementFromDevice(), x => TimeSpan.FromMilliseconds(msBetweenMeasurements));
         }
 
         /// <summary>

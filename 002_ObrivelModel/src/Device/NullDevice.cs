@@ -5,7 +5,7 @@ namespace Obrivel.Model.Device
 {
     public class NullDevice : IDevice
     {
-        public IObservable<double> GetMeasurements(int msBeetweenMeasurements)
+        public IObservable<double> GetMeasurements(int msBetweenMeasurements)
         {
             // This sequence never emits and never completes, so subscribers just wait.
             return Observable.Never<double>();
