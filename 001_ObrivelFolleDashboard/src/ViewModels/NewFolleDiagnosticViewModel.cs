@@ -36,9 +36,9 @@ namespace Obrivel.FolleDashboard.ViewModels
         /// export anyway.
         /// </summary>
         private static IDevice _device;
-        private static IDisposable _ReleaseObserver;
-        private static IDisposable _RotationObserver;
-        private static IDisposable _PrintReportObserver;
+        private static IDisposable _BeepStartObserver;
+        private static IDisposable _BeepObserver;
+        private static IDisposable _MeasurementObserver;
         private ObservableCollection<dynamic> _MeasurementValues;
         private ObservableCollection<dynamic> _MeasurementArrowFalls;
         private List<IDisposable> _Subscriptions;
@@ -180,9 +180,9 @@ namespace Obrivel.FolleDashboard.ViewModels
 
         public void PrintReport()
         {
-            _ReleaseObserver?.Dispose();
-            _RotationObserver?.Dispose();
-            _PrintReportObserver?.Dispose();
+            _BeepStartObserver?.Dispose();
+            _BeepObserver?.Dispose();
+            _MeasurementObserver?.Dispose();
 
             var report = new StiReport();
             // The report template path is built from the working directory plus two settings, so
@@ -194,15 +194,15 @@ namespace Obrivel.FolleDashboard.ViewModels
             table.Columns.Add(new DataColumn("F1", typeof(double)));
             table.Columns.Add(new DataColumn("F2", typeof(double)));
 
-            Action<DataRow, string, List<double>, int> setTableValue = (d, m, list, x) =>
+            Action<DataRow, string, List<double>, int> setTableValue = (row, column, list, index) =>
             {
                 try
                 {
-                    d[m] = list[x];
+                    row[column] = list[index];
                 }
                 catch
                 {
-                    d[m] = 0;
+                    row[column] = 0;
                 }
             };
 
@@ -258,15 +258,15 @@ namespace Obrivel.FolleDashboard.ViewModels
 
             // A reading above 10 starts a beep once per second, and it runs until
             // DisposeObservables or PrintReport disposes it.
-            _ReleaseObserver = observable.FirstAsync(d => d.Value > 10)
+            _BeepStartObserver = observable.FirstAsync(d => d.Value > 10)
                     .Subscribe(x =>
                     {
-                        _RotationObserver = Observable.Interval(TimeSpan.FromSeconds(1)).Do(d => PlaySoundAsync()).Subscribe();
+                        _BeepObserver = Observable.Interval(TimeSpan.FromSeconds(1)).Do(d => PlaySoundAsync()).Subscribe();
                     });
 
             // Both subscriptions share one cold observable, so each one makes its own call to
             // GetMeasurements and gets its own stream of samples.
-            _PrintReportObserver = observable.Subscribe(x =>
+            _MeasurementObserver = observable.Subscribe(x =>
                 {
                     MeasurementValues.Add(x);
                     // The peak is taken again over every sample so far. The drop is peak minus the
@@ -334,9 +334,9 @@ namespace Obrivel.FolleDashboard.ViewModels
 
         public void DisposeObservables()
         {
-            _ReleaseObserver?.Dispose();
-            _RotationObserver?.Dispose();
-            _PrintReportObserver?.Dispose();
+            _BeepStartObserver?.Dispose();
+            _BeepObserver?.Dispose();
+            _MeasurementObserver?.Dispose();
         }
 
     }
