@@ -73,11 +73,11 @@ namespace Obrivel.Model
             };
         }
 
-        public bool IsIngBap()
+        public bool IsYinBap()
         {
             // This delegates to the owner meridian's list, so a meridian absent from it, such as
-            // "N", is not ing.
-            return GetOwnerMeridian().IsIngMeridian();
+            // "N", is not yin.
+            return GetOwnerMeridian().IsYinMeridian();
         }
 
         public bool IsYangBap()

@@ -6,10 +6,10 @@ namespace Obrivel.Model
     {
         public string MeridianName { get; set; }
 
-        public bool IsIngMeridian()
+        public bool IsYinMeridian()
         {
             // "LU" and "LI" appear in these lists but never in the spec factories. A meridian in
-            // neither list is neither ing nor yang.
+            // neither list is neither yin nor yang.
             return new[] {"C","LU","SP","P","K","H"}.Contains(MeridianName);
         }
 
