@@ -87,10 +87,7 @@ namespace Obrivel.Model
 
         public bool IsOnMeridian(string meridianName)
         {
-            var meridian = GetMeridianName();
-            var isOnMeridian = meridian == meridianName;
-
-            return isOnMeridian;
+            return GetMeridianName() == meridianName;
         }
     }
 }

@@ -31,9 +31,7 @@ namespace Obrivel.Model.Device
 
         private double GetMeasurementFromDevice()
         {
-            ushort measure = GetDeviceMeasurementRaw();
-
-            return measure;
+            return GetDeviceMeasurementRaw();
         }
 
         public IObservable<double> GetMeasurements(int msBetweenMeasurements)

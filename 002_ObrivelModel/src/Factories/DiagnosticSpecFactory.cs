@@ -49,8 +49,7 @@ namespace Obrivel.Model.Factories
 
         public DiagnosticSpec CreateEmptySpec()
         {
-            var spec = new DiagnosticSpec();
-            return spec;
+            return new DiagnosticSpec();
         }
     }
 }

@@ -8,12 +8,11 @@ namespace Obrivel.Model.Factories
         {
             // 25 * 365 = 9125 days ignores leap days, so this is about 25 years. Gender defaults
             // to Male.
-            var patient = new Patient()
+            return new Patient()
                       {
                           Birthdate = DateTime.Now - TimeSpan.FromDays(25 * 365),
                           Gender = Gender.Male
                       };
-            return patient;
         }
     }
 }

@@ -32,8 +32,7 @@ namespace Obrivel.Model.Helpers
         public static string GetMeridianName(string bapName)
         {
             // This is the same split rule as Bap.GetMeridianName, and the two must stay in step.
-            var name = bapName.Split('-')[0].TrimEnd("0123456789".ToCharArray());
-            return name;
+            return bapName.Split('-')[0].TrimEnd("0123456789".ToCharArray());
         }
     }
 }

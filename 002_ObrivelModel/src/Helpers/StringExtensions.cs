@@ -8,22 +8,18 @@ namespace Obrivel.Model.Helpers
         /// </summary>
         public static Bap AsBap(this string bapName)
         {
-            var bap = new Bap()
+            return new Bap()
             {
                 BapName = bapName
             };
-
-            return bap;
         }
 
         public static Meridian AsMeridian(this string meridianName)
         {
-            var meridian = new Meridian()
+            return new Meridian()
             {
                 MeridianName = meridianName
             };
-
-            return meridian;
         }
     }
 }

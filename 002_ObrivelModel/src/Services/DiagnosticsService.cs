@@ -23,8 +23,7 @@ namespace Obrivel.Model.Services
 
         public Diagnostic Create()
         {
-            var diagnostic = _diagnosticFactory.Create();
-            return diagnostic;
+            return _diagnosticFactory.Create();
         }
     }
 }

@@ -56,14 +56,12 @@ namespace Obrivel.Model.Services
 
         public Patient GetPatientById(string id)
         {
-            var patient = _patientRegistry.GetPatientById(id);
-            return patient;
+            return _patientRegistry.GetPatientById(id);
         }
 
         public IQueryable<Patient> GetAllPatients()
         {
-            var query = _patientRegistry.Patients;
-            return query;
+            return _patientRegistry.Patients;
         }
 
         public void RemovePatient(Patient patient)
