@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using Obrivel.Model;
 using Obrivel.Model.Services;
 using System;
 using System.Collections.Generic;

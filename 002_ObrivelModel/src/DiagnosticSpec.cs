@@ -1,4 +1,3 @@
-using Obrivel.Model.Device;
 using Obrivel.Model.Helpers;
 using System;
 using System.Collections.Generic;

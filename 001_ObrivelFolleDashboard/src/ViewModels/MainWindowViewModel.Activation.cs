@@ -1,8 +1,4 @@
-using System.ComponentModel.Composition;
 using Caliburn.Micro;
-using Obrivel.FolleDashboard.ViewModels;
-using Obrivel.Model;
-using NLog;
 
 namespace Obrivel.FolleDashboard.ViewModels
 {
@@ -19,7 +15,7 @@ namespace Obrivel.FolleDashboard.ViewModels
 
 			// Runs after base activation so the conductor is active when the calibration screen is
 			// activated as its first item.
-			ShowCustomScreen(Caliburn.Micro.IoC.Get<Kano3DeviceCalibrationViewModel>());
+			ShowCustomScreen(IoC.Get<Kano3DeviceCalibrationViewModel>());
 		}
 	}
 

@@ -1,10 +1,5 @@
 using System;
 using System.ComponentModel.Composition;
-using System.Reactive.Linq;
-using System.Security.Cryptography;
-using System.Timers;
-using System.Windows;
-using System.Windows.Automation.Peers;
 using Caliburn.Micro;
 using Obrivel.Model;
 

@@ -1,11 +1,4 @@
-using System.ComponentModel.Composition;
-using System.Reactive.Linq;
-using System.Reactive.PlatformServices;
-using System.Reactive.Subjects;
 using System.Windows;
-using System.Windows.Media.Animation;
-using Caliburn.Micro;
-using Obrivel.Model;
 
 namespace Obrivel.FolleDashboard.Views
 {

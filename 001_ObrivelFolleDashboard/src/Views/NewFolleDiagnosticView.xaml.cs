@@ -1,8 +1,4 @@
-using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
-using Caliburn.Micro;
-using Obrivel.Model;
 
 namespace Obrivel.FolleDashboard.Views
 {
